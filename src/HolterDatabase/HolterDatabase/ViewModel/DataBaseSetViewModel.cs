@@ -1,0 +1,53 @@
+using HolterDatabase.Model;
+using System.Data;
+
+namespace HolterDatabase.ViewModel
+{
+    public class DataBaseSetViewModel : ViewModel
+    {
+        DatabaseSet databaseSet;
+        DataTable databaseTable;
+
+        public DataBaseSetViewModel(DatabaseSet databaseSet)
+        {
+            this.databaseSet = databaseSet;
+            databaseTable = databaseSet.GetTable();
+
+            databaseSet.DataTable.RowChanged += OnChange;
+            databaseSet.DataTable.RowDeleted += OnChange;
+        }
+
+        void OnChange(object sender, DataRowChangeEventArgs e)
+        {
+            IsDirty = true;
+        }
+
+        public void RefreshTable()
+        {
+            databaseSet.RefreshTable();
+            IsDirty = false;
+        }
+
+        public bool UpdateTable()
+        {
+            bool values = databaseSet.UpdateTable();
+            IsDirty = false;
+            return values;
+        }
+
+        public DataView DataView
+        {
+            get { return databaseTable.DefaultView; }
+        }
+
+        public void Export()
+        {
+            databaseSet.Export();
+        }
+
+        public void Import()
+        {
+            databaseSet.Import();
+        }
+    }
+}

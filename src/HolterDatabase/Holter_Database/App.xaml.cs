@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace HolterDatabase.Model
+{
+    public partial class App : Application
+    {
+        public App() : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using HolterDatabase.Model;
+
+namespace HolterDatabase.ViewModel
+{
+    public class PatientSetViewModel : DataBaseSetViewModel
+    {
+        public PatientSetViewModel(PatientSet patientSet) : base(patientSet) { }
+    }
+}
