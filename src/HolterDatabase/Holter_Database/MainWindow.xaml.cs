@@ -301,12 +301,12 @@ namespace HolterDatabase
             h.SetUnderline(0.1f, -2f);
             Paragraph paragraph = new Paragraph(h) { Alignment = Element.ALIGN_CENTER };
             Phrase phrase = paragraph;
-            phrase.SetLeading(30, 0);
+            phrase.Leading = 30;
             doc.Add(phrase);
 
             Paragraph ph = new Paragraph("NOM : " + selectedRow["LastName"]) { Alignment = Element.ALIGN_LEFT };
             phrase = ph;
-            phrase.SetLeading(30, 0);
+            phrase.Leading = 30;
             doc.Add(phrase);
 
             doc.Add(new Paragraph("PRENOM : " + selectedRow["FirstName"]) { Alignment = Element.ALIGN_LEFT });
@@ -338,7 +338,7 @@ namespace HolterDatabase
 
             Paragraph p = new Paragraph("DESCRIPTIF DE VOTRE ACTIVITE") { Alignment = Element.ALIGN_CENTER };
             phrase = p;
-            phrase.SetLeading(70, 0);
+            phrase.Leading = 70;
             doc.Add(phrase);
 
             doc.Add(new Paragraph("PENDANT LES 24H") { Alignment = Element.ALIGN_CENTER });
@@ -396,7 +396,7 @@ namespace HolterDatabase
 
             Paragraph paragraphe = new Paragraph("APPAREIL A RAPPORTER IMPERATIVEMENT LE                         A  ") { Alignment = Element.ALIGN_LEFT };
             phrase = paragraphe;
-            phrase.SetLeading(40, 0);
+            phrase.Leading = 40;
             doc.Add(phrase);
 
             #endregion

@@ -246,7 +246,7 @@ namespace HolterDatabase.ViewModel
 
         public void Save()
         {
-            if (Mode == HolterEntryViewModelMode.Add)
+            if (Mode == HolterEntryViewModelMode.Creation)
                 holterEntry.Insert();
             else
                 holterEntry.Update();

@@ -1,0 +1,8 @@
+namespace HolterDatabase.ViewModel
+{
+    public enum HolterEntryViewModelMode
+    {
+        Creation,
+        Modification
+    }
+}
