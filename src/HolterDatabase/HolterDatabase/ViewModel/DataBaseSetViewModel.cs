@@ -35,7 +35,7 @@ namespace HolterDatabase.ViewModel
             return values;
         }
 
-        public DataView DataView
+        public DataView Table
         {
             get { return databaseTable.DefaultView; }
         }
