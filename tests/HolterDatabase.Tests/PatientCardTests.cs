@@ -6,6 +6,10 @@ using HolterDatabase.ViewModel;
 using MySql.Data.MySqlClient;
 using Xunit;
 
+// The tests share one database and, under Mono, the first load of MySql.Data:
+// they run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace HolterDatabase.Tests
 {
     public class PatientCardTests

@@ -411,7 +411,6 @@ namespace HolterDatabase
                 FileName = "FichePatient.pdf"
             };
             process.Start();
-            process.WaitForExit();
         }
 
         private void OnRibbonMouseDown(object sender, MouseButtonEventArgs e)

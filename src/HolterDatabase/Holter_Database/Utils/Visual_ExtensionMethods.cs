@@ -29,7 +29,7 @@ namespace HolterDatabase
                 DependencyObject childElement = VisualTreeHelper.GetChild(@this, i);
                 T candidate = childElement as T;
 
-                if (candidate == null)
+                if (candidate == null || (predicate != null && !predicate(candidate)))
                 {
                     childObject = ((Visual)childElement).SafeFindDescendant<T>(predicate);
 
