@@ -38,7 +38,7 @@ namespace HolterDatabase
                         break;
                     }
                 }
-                else if (predicate == null || predicate(candidate))
+                else
                 {
                     childObject = candidate;
                     break;
