@@ -300,14 +300,12 @@ namespace HolterDatabase
             Chunk h = new Chunk("EXAMEN HOLTER");
             h.SetUnderline(0.1f, -2f);
             Paragraph paragraph = new Paragraph(h) { Alignment = Element.ALIGN_CENTER };
-            Phrase phrase = paragraph;
-            phrase.Leading = 30;
-            doc.Add(phrase);
+            paragraph.Leading = 30;
+            doc.Add(paragraph);
 
             Paragraph ph = new Paragraph("NOM : " + selectedRow["LastName"]) { Alignment = Element.ALIGN_LEFT };
-            phrase = ph;
-            phrase.Leading = 30;
-            doc.Add(phrase);
+            ph.Leading = 30;
+            doc.Add(ph);
 
             doc.Add(new Paragraph("PRENOM : " + selectedRow["FirstName"]) { Alignment = Element.ALIGN_LEFT });
             DateTime birthDate = selectedRow["BirthDate"] is DBNull ?
@@ -329,17 +327,16 @@ namespace HolterDatabase
             doc.Add(new Paragraph("TRAITEMENT : " + selectedRow["Treatment"]) { Alignment = Element.ALIGN_LEFT });
             doc.Add(new Paragraph("CORRESPONDANT : " + selectedRow["Doctor"]) { Alignment = Element.ALIGN_LEFT });
 
-            PdfContentByte directConent = writer.DirectContent;
-            directConent.SetLineWidth(1);
-            directConent.SetGrayStroke(0);
-            directConent.MoveTo(36, 440);
-            directConent.LineTo(550, 440);
-            directConent.Stroke();
+            PdfContentByte directContent = writer.DirectContent;
+            directContent.SetLineWidth(1);
+            directContent.SetGrayStroke(0);
+            directContent.MoveTo(36, 440);
+            directContent.LineTo(550, 440);
+            directContent.Stroke();
 
             Paragraph p = new Paragraph("DESCRIPTIF DE VOTRE ACTIVITE") { Alignment = Element.ALIGN_CENTER };
-            phrase = p;
-            phrase.Leading = 70;
-            doc.Add(phrase);
+            p.Leading = 70;
+            doc.Add(p);
 
             doc.Add(new Paragraph("PENDANT LES 24H") { Alignment = Element.ALIGN_CENTER });
             PdfPTable table = new PdfPTable(3);
@@ -395,9 +392,8 @@ namespace HolterDatabase
             doc.Add(table);
 
             Paragraph paragraphe = new Paragraph("APPAREIL A RAPPORTER IMPERATIVEMENT LE                         A  ") { Alignment = Element.ALIGN_LEFT };
-            phrase = paragraphe;
-            phrase.Leading = 40;
-            doc.Add(phrase);
+            paragraphe.Leading = 40;
+            doc.Add(paragraphe);
 
             #endregion
 
