@@ -17,15 +17,15 @@ namespace HolterDatabase
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             string stringDate = (string)value;
-            string[] temp;
+            string[] parts;
             if (stringDate.Contains('.'))
-                temp = stringDate.Split('.');
+                parts = stringDate.Split('.');
             else
-                temp = stringDate.Split('/');
+                parts = stringDate.Split('/');
 
-            if (temp.Length != 3)
+            if (parts.Length != 3)
                 return null;
-            return new DateTime(int.Parse(temp[2]), int.Parse(temp[1]), int.Parse(temp[0]));
+            return new DateTime(int.Parse(parts[2]), int.Parse(parts[1]), int.Parse(parts[0]));
         }
     }
 }

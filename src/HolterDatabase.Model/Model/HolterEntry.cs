@@ -105,31 +105,31 @@ namespace HolterDatabase.Model
                 "UPDATE patient SET patient.FirstName=?FirstName, patient.LastName=?LastName, patient.BirthDate=?BirthDate, patient.Adress=?Adress, patient.Phone=?Phone WHERE patient.Id=?Id;" +
                 "UPDATE holter SET holter.PatientId=?Id, holter.OutDate=?OutDate, holter.OutTime=?OutTime, holter.PlayDate=?PlayDate, holter.Indication=?Indication, holter.Treatment=?Treatment, holter.Doctor=?Doctor, holter.Comment=?Comment, holter.Conclusion=?Conclusion, holter.Payment=?Payment, holter.Validated=?Validated, holter.Duration=?Duration, holter.ReturnDate=?ReturnDate, holter.ExamNumber=?ExamNumber, holter.Internal=?Internal WHERE holter.Id=?IdHolter;" +
                 "COMMIT";
-                MySqlCommand insertCommand = new MySqlCommand(updateStatement, connection);
-                insertCommand.Parameters.AddWithValue("?FirstName", FirstName);
-                insertCommand.Parameters.AddWithValue("?LastName", LastName);
-                insertCommand.Parameters.AddWithValue("?BirthDate", BirthDate);
-                insertCommand.Parameters.AddWithValue("?Adress", Adress);
-                insertCommand.Parameters.AddWithValue("?Phone", Phone);
-                insertCommand.Parameters.AddWithValue("?OutDate", OutDate);
-                insertCommand.Parameters.AddWithValue("?OutTime", OutTime);
-                insertCommand.Parameters.AddWithValue("?PlayDate", PlayDate);
-                insertCommand.Parameters.AddWithValue("?Indication", Indication);
-                insertCommand.Parameters.AddWithValue("?Treatment", Treatment);
-                insertCommand.Parameters.AddWithValue("?Doctor", Doctor);
-                insertCommand.Parameters.AddWithValue("?Id", PatientId);
-                insertCommand.Parameters.AddWithValue("?IdHolter", HolterId);
-                insertCommand.Parameters.AddWithValue("?Comment", Comment);
-                insertCommand.Parameters.AddWithValue("?Conclusion", Conclusion);
-                insertCommand.Parameters.AddWithValue("?Payment", Payment);
-                insertCommand.Parameters.AddWithValue("?Validated", Validated);
-                insertCommand.Parameters.AddWithValue("?Duration", Duration);
-                insertCommand.Parameters.AddWithValue("?ReturnDate", ReturnDate);
-                insertCommand.Parameters.AddWithValue("?ExamNumber", ExamNumber);
-                insertCommand.Parameters.AddWithValue("?Internal", Internal);
+                MySqlCommand updateCommand = new MySqlCommand(updateStatement, connection);
+                updateCommand.Parameters.AddWithValue("?FirstName", FirstName);
+                updateCommand.Parameters.AddWithValue("?LastName", LastName);
+                updateCommand.Parameters.AddWithValue("?BirthDate", BirthDate);
+                updateCommand.Parameters.AddWithValue("?Adress", Adress);
+                updateCommand.Parameters.AddWithValue("?Phone", Phone);
+                updateCommand.Parameters.AddWithValue("?OutDate", OutDate);
+                updateCommand.Parameters.AddWithValue("?OutTime", OutTime);
+                updateCommand.Parameters.AddWithValue("?PlayDate", PlayDate);
+                updateCommand.Parameters.AddWithValue("?Indication", Indication);
+                updateCommand.Parameters.AddWithValue("?Treatment", Treatment);
+                updateCommand.Parameters.AddWithValue("?Doctor", Doctor);
+                updateCommand.Parameters.AddWithValue("?Id", PatientId);
+                updateCommand.Parameters.AddWithValue("?IdHolter", HolterId);
+                updateCommand.Parameters.AddWithValue("?Comment", Comment);
+                updateCommand.Parameters.AddWithValue("?Conclusion", Conclusion);
+                updateCommand.Parameters.AddWithValue("?Payment", Payment);
+                updateCommand.Parameters.AddWithValue("?Validated", Validated);
+                updateCommand.Parameters.AddWithValue("?Duration", Duration);
+                updateCommand.Parameters.AddWithValue("?ReturnDate", ReturnDate);
+                updateCommand.Parameters.AddWithValue("?ExamNumber", ExamNumber);
+                updateCommand.Parameters.AddWithValue("?Internal", Internal);
 
                 connection.Open();
-                insertCommand.ExecuteNonQuery();
+                updateCommand.ExecuteNonQuery();
                 connection.Close();
             }
         }

@@ -31,10 +31,10 @@ namespace HolterDatabase.Model
             insertCommand.Parameters.Add("?Phone", MySqlDbType.VarChar, 20, "Phone");
             adapter.InsertCommand = insertCommand;
 
-            MySqlCommand deleteComand = new MySqlCommand("DELETE FROM patient WHERE patient.Id=?Id", connection);
-            MySqlParameter paramterId = deleteComand.Parameters.Add("?Id", MySqlDbType.Int32, 10, "Id");
-            paramterId.SourceVersion = System.Data.DataRowVersion.Original;
-            adapter.DeleteCommand = deleteComand;
+            MySqlCommand deleteCommand = new MySqlCommand("DELETE FROM patient WHERE patient.Id=?Id", connection);
+            MySqlParameter parameterId = deleteCommand.Parameters.Add("?Id", MySqlDbType.Int32, 10, "Id");
+            parameterId.SourceVersion = System.Data.DataRowVersion.Original;
+            adapter.DeleteCommand = deleteCommand;
 
             return adapter;
         }

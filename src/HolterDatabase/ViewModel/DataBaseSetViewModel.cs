@@ -30,9 +30,9 @@ namespace HolterDatabase.ViewModel
 
         public bool UpdateTable()
         {
-            bool values = databaseSet.UpdateTable();
+            bool updated = databaseSet.UpdateTable();
             IsDirty = false;
-            return values;
+            return updated;
         }
 
         public DataView Table
