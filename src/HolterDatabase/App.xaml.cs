@@ -4,7 +4,7 @@ namespace HolterDatabase.Model
 {
     public partial class App : Application
     {
-        public App() : base()
+        public App()
         {
         }
     }

@@ -117,7 +117,7 @@ namespace HolterDatabase.Model
 
         public void Import()
         {
-            Microsoft.Win32.OpenFileDialog openFileDialog = new OpenFileDialog();
+            OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Filter = "SQL File|*.sql";
             openFileDialog.FileName = "backup";
             openFileDialog.Title = "Open";
